@@ -11,8 +11,9 @@ public class GRPD : MonoBehaviour
 
     public void closeGPDRPanel()
     {
-        // Stores gdpr as 1 before the panel is destroyed.
+        // Stores gdpr as 1 and lets time run again (showGDPR froze it) before the panel is destroyed.
         PlayerPrefs.SetInt("gdpr", 1);
+        Time.timeScale = 1f;
         Destroy(this.gameObject);
     }
 }

@@ -307,9 +307,9 @@ public class GarageCanvas : MonoBehaviour
         SoundManager.instance.play(11);
         // Clearing this ends the "new" highlighting for later visits.
         GameManager.instance.newAddCarInfos.Clear();
-        if (GameManager.instance.gameState == GameState.Home)
+        if (GameManager.instance.gameState == GameManager.GameState.READY)
         {
-            // From Home, this resets the board cars and returns to the home panel without
+            // From the home state (READY), this resets the board cars and returns to the home panel without
             // reloading. Otherwise the game scene is reloaded.
             GameManager.instance.gameBoard.initCar();
             GameManager.instance.gameScene.showHomePanel();

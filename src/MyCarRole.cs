@@ -33,7 +33,7 @@ public class MyCarRole : MonoBehaviour
         earnMoney = PreManager.getCarEarn(carId);
         // Cars 22 and 23 each earn 1.5 times as much in their own city; the result is truncated,
         // so 25 becomes 37.
-        if(carId ==22 && GameManager.instance.currentCity == GameManager.City.Istanbul)
+        if(carId ==22 && GameManager.instance.currentCity == GameManager.City.London)
         {
             earnMoney = (int)(earnMoney*1.5f);
         }else if(carId == 23 && GameManager.instance.currentCity == GameManager.City.NewYork)

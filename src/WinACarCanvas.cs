@@ -178,7 +178,7 @@ public class WinACarCanvas : MonoBehaviour
             PreManager.setCarUnlockNum(newCarId, PreManager.getCarUnlockNum(newCarId) + 1);
             newAddCardInfo.isNew = false;
         }
-        // m reads newAddCarInfos[0], so this entry is expected to be the only one in the list.
+        // m reads the last entry, the one this spin added.
         GameManager.instance.newAddCarInfos.Add(newAddCardInfo);
 
         GameObject obj = Instantiate(selectedCarCardFab, selectCarCardParent.transform);
@@ -253,7 +253,7 @@ public class WinACarCanvas : MonoBehaviour
         {
             showEffect();
             // The earn increase is shown only for duplicates. New cars carry earnMoneyAddNum 0.
-            if(!GameManager.instance.newAddCarInfos[0].isNew)
+            if(!GameManager.instance.newAddCarInfos[GameManager.instance.newAddCarInfos.Count - 1].isNew)
             {
                 selectedCarCard.updateEarnAddText();
             }
