@@ -397,6 +397,7 @@ namespace UnityEngine
             Physics.touching.Clear();
             SceneManagement.SceneManager.pending = null;
             PlayerPrefs.Load(null);
+            AndroidJavaObject.calls.Clear();
         }
 
         static IEnumerable<Behaviour> Live() => behaviours.Where(b => b.started && b.on && !b.destroyed && b.gameObject.activeInHierarchy).ToList();

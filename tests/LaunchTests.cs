@@ -9,6 +9,9 @@ public class LaunchTests
         Play.Launch();
         Play.Type("wait 1");
         Assert.Equal(24, GameManager.instance.carParas.Count);
+        Assert.NotNull(GSdk.instance);
+        Assert.NotNull(SoundManager.instance);
+        Assert.Contains("setContext com.unity3d.player.UnityPlayer.currentActivity", AndroidJavaObject.calls);
         Assert.True(PreManager.isCarUnlock(0));
         Assert.Equal(0, PreManager.getGarageTopCarId(0));
         Assert.Equal(0f, Time.timeScale);
