@@ -24,7 +24,7 @@ public static class World
         public List<Sprite> carSprites, cardBgs, citySprites;
         public Sprite grey, empty;
         public List<AudioClip> clips;
-        public GameObject twoGrid, parkingObj, arrowSign, drivePs, gdpr, selectedCard, carCard, effectImg, maskCanvas;
+        public GameObject police, twoGrid, parkingObj, arrowSign, drivePs, gdpr, selectedCard, carCard, effectImg, maskCanvas;
         public GameObject startTip, parkingTip, winACar, winNCars, garage, shop, setting;
     }
 
@@ -115,6 +115,13 @@ public static class World
             parked.AddComponent<ParkingVehicleModel>().rb = parked.GetComponent<Rigidbody>();
             p.parked.Add(parked);
         }
+
+        p.police = Go("PoliceCar", prefabs, default, typeof(Rigidbody), typeof(BoxCollider));
+        p.police.transform.localRotation = Quaternion.Euler(0, 180, 0);
+        p.police.GetComponent<Rigidbody>().mass = 0.8f;
+        p.police.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 1);
+        p.police.GetComponent<BoxCollider>().center = new Vector3(0, 0.25f, 0);
+        p.police.AddComponent<MyPoliceCar>().rb = p.police.GetComponent<Rigidbody>();
 
         p.twoGrid = Go("Bus", prefabs, default, typeof(MeshFilter), typeof(Rigidbody), typeof(BoxCollider));
         p.twoGrid.tag = PreManager.OTHER_CAR;
@@ -331,6 +338,7 @@ public static class World
         gm.oneGridObjFabs = fab.parked;
         gm.sideEndObjFabs = fab.sideEnds;
         gm.twoGridObjFabs = new List<GameObject> { fab.twoGrid };
+        gm.policeCarFab = fab.police;
         gm.carCardSprites = fab.carSprites;
         gm.carCardBgSprites = fab.cardBgs;
         gm.greyCardBgSprite = fab.grey;
@@ -364,12 +372,8 @@ public static class World
         world.SetActive(false);
         Transform w = world.transform;
 
-        GameObject police = Go("PoliceCar", w, default, typeof(Rigidbody), typeof(BoxCollider));
-        police.transform.localRotation = Quaternion.Euler(0, 180, 0);
-        police.GetComponent<Rigidbody>().mass = 0.8f;
-        police.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 1);
-        police.GetComponent<BoxCollider>().center = new Vector3(0, 0.25f, 0);
-        police.AddComponent<MyPoliceCar>().rb = police.GetComponent<Rigidbody>();
+        GameObject police = UnityEngine.Object.Instantiate(fab.police, w);
+        police.name = "PoliceCar";
 
         GameObject sceneObj = Go("GameScene", w, default, typeof(Animator));
         var scene = sceneObj.AddComponent<GameScene>();
