@@ -278,10 +278,12 @@ public static class World
         GameObject show = Ui("SelectedCarShowPanel", root.transform);
         g.selectCarShowPanel = show.AddComponent<SelectedCarShowPanel>();
         g.selectCarShowPanel.selectedCarCard = UnityEngine.Object.Instantiate(p.selectedCard, show.transform).GetComponent<SelectedCarCard>();
-        // The guide: a dark mask with a hole where the card to move lies, and a hand below it.
-        GameObject guide = Ui("GuideMask", root.transform, 0, 0, typeof(Image), typeof(Hole));
-        g.maskImage = Ui("MaskImage", guide.transform, 0, 0, typeof(HoleImage)).GetComponent<HoleImage>();
-        guide.AddComponent<RemoveMask>().holeImage = (HoleImage)g.maskImage;
+        // The guide: a mask that takes the shape of the card to move, under it a dark overlay drawn
+        // everywhere but there, and a hand below it.
+        g.maskImage = Img("GuideMask", root.transform);
+        g.maskImage.gameObject.AddComponent<Hole>();
+        GameObject dark = Ui("Dark", g.maskImage.transform, 0, 0, typeof(HoleImage));
+        g.maskImage.gameObject.AddComponent<RemoveMask>().holeImage = dark.GetComponent<HoleImage>();
         g.handObj = Img("Hand", root.transform).gameObject;
         g.handObj.GetComponent<RectTransform>().sizeDelta = new Vector3(100, 100);
         GameObject news = Ui("ShowNewCardPanel", root.transform);

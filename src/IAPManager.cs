@@ -30,8 +30,10 @@ public class IAPManager : MonoBehaviour
     void onPurchased(string productId, bool paid)
     {
         print("purchase " + productId + " paid==" + paid);
+        // An unpaid answer drops the callback too, so a later purchase does not give this one.
         if (!paid)
         {
+            buySuccessCallBack = null;
             return;
         }
         // No-ads is marked here, since Setting.noAds sets no callback.

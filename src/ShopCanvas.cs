@@ -114,7 +114,6 @@ public class ShopCanvas : MonoBehaviour
                 timeText.gameObject.SetActive(false);
                 timeCountBgBtn.interactable = true;
                 CancelInvoke();
-                saveCurrentTime();
             }
             else
             {

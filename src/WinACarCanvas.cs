@@ -188,6 +188,7 @@ public class WinACarCanvas : MonoBehaviour
         selectedCarCard.setCarIdAndInfo(newCarId);
         selectedCarCard.carImg.gameObject.SetActive(false);
         selectedCarCard.setNew(newAddCardInfo.isNew);
+        selectedCarCard.earnNumAdd = newAddCardInfo.earnMoneyAddNum;
 
         selectCarObj.transform.parent = goalCarParent.transform;
         selectCarObj.layer = 8;
