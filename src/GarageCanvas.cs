@@ -309,7 +309,7 @@ public class GarageCanvas : MonoBehaviour
         GameManager.instance.newAddCarInfos.Clear();
         if (GameManager.instance.gameState == GameManager.GameState.READY)
         {
-            // From the home state (READY), this resets the board cars and returns to the home panel without
+            // From READY, the home state, this resets the board cars and returns to the home panel without
             // reloading. Otherwise the game scene is reloaded.
             GameManager.instance.gameBoard.initCar();
             GameManager.instance.gameScene.showHomePanel();

@@ -30,10 +30,11 @@ public class IAPManager : MonoBehaviour
     void onPurchased(string productId, bool paid)
     {
         print("purchase " + productId + " paid==" + paid);
-        // An unpaid answer drops the callback too, so a later purchase does not give this one.
+        // The callback serves this answer only, paid or not, so a later purchase does not give it.
+        BuySuccessCallBack callBack = buySuccessCallBack;
+        buySuccessCallBack = null;
         if (!paid)
         {
-            buySuccessCallBack = null;
             return;
         }
         // No-ads is marked here, since Setting.noAds sets no callback.
@@ -41,10 +42,9 @@ public class IAPManager : MonoBehaviour
         {
             PreManager.setNoAd(true);
         }
-        if (buySuccessCallBack != null)
+        if (callBack != null)
         {
-            buySuccessCallBack();
+            callBack();
         }
-        buySuccessCallBack = null;
     }
 }
