@@ -19,7 +19,6 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1;
         public Vector3 centerOfMass;
-        public bool isKinematic;
         public bool useGravity = true;
         public float maxAngularVelocity = 7;
 
@@ -117,7 +116,7 @@ namespace UnityEngine
         {
             var colliders = Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy)
                 .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
-            var bodies = colliders.GroupBy(c => c.attachedRigidbody).Where(g => g.Key != null && !g.Key.isKinematic);
+            var bodies = colliders.GroupBy(c => c.attachedRigidbody).Where(g => g.Key != null);
             foreach (var body in bodies) Move(body.Key, body.Max(c => c.material == null ? 0.6f : c.material.dynamicFriction), dt);
 
             var boxes = colliders.Select(c => (c, body: c.attachedRigidbody, box: c.Bounds())).OrderBy(e => e.box.min.z).ToList();

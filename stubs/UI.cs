@@ -39,7 +39,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool isPlaying;
         public void Play() => isPlaying = clip != null;
-        public void Stop() => isPlaying = false;
     }
 
     public static class AudioListener
@@ -61,7 +60,6 @@ namespace UnityEngine
         }
 
         public void Play() => playedAt = Time.time;
-        public void Stop() => playedAt = float.NegativeInfinity;
         public bool isPlaying => Time.time - playedAt < duration;
 
         public bool IsAlive(bool withChildren)

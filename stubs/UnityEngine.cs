@@ -262,7 +262,6 @@ namespace UnityEngine
             return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -312,7 +311,6 @@ namespace UnityEngine
         static double gameTime;
         static float fixedTime;
 
-        public static int frameCount;
         // Exceptions that scripts threw: logged and passed over, as Unity does.
         public static List<Exception> errors = new List<Exception>();
         public const float frameTime = 1 / 60f;
@@ -327,9 +325,6 @@ namespace UnityEngine
 
         public static void Frame()
         {
-            frameCount++;
-            Time.unscaledDeltaTime = frameTime;
-            Time.realtimeSinceStartup += frameTime;
             Time.deltaTime = frameTime * Time.timeScale;
             gameTime += Time.deltaTime;
             Time.time = (float)gameTime;

@@ -136,8 +136,6 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0, 1);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
     }
 
     public static class Random
@@ -153,10 +151,8 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float deltaTime;
-        public static float unscaledDeltaTime;
         public static float fixedDeltaTime = 0.02f;
         public static float time;
-        public static float realtimeSinceStartup;
     }
 
     public static class Debug
@@ -210,8 +206,6 @@ namespace UnityEngine
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value.ToString();
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteAll() => values.Clear();
     }
 
     public static class JsonUtility
