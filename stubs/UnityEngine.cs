@@ -340,13 +340,13 @@ namespace UnityEngine
                 fixedTime -= Time.fixedDeltaTime;
                 float dt = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                foreach (Behaviour b in Live()) Send(b, "FixedUpdate");
+                foreach (Behaviour b in Started()) Update(b, "FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
                 Time.deltaTime = dt;
             }
 
             StartPending();
-            foreach (Behaviour b in Live()) Send(b, "Update");
+            foreach (Behaviour b in Started()) Update(b, "Update");
             Input.down = Input.up = false;
 
             foreach (Timer t in timers.Where(t => t.due <= gameTime).OrderBy(t => t.due).ToList())
@@ -395,7 +395,13 @@ namespace UnityEngine
             AndroidJavaObject.calls.Clear();
         }
 
-        static IEnumerable<Behaviour> Live() => behaviours.Where(b => b.started && b.on && !b.destroyed && b.gameObject.activeInHierarchy).ToList();
+        static List<Behaviour> Started() => behaviours.Where(b => b.started).ToList();
+
+        // A script that an earlier one turned off in this pass is passed over.
+        static void Update(Behaviour b, string message)
+        {
+            if (!b.destroyed && b.isActiveAndEnabled) Send(b, message);
+        }
 
         static void StartPending()
         {
