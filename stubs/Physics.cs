@@ -116,10 +116,13 @@ namespace UnityEngine
         {
             var colliders = Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy)
                 .SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
-            var bodies = colliders.GroupBy(c => c.attachedRigidbody).Where(g => g.Key != null);
-            foreach (var body in bodies) Move(body.Key, body.Max(c => c.material == null ? 0.6f : c.material.dynamicFriction), dt);
+            var attached = colliders.Select(c => (c, body: c.attachedRigidbody)).ToList();
+            foreach (var body in attached.Where(e => e.body != null).GroupBy(e => e.body))
+            {
+                Move(body.Key, body.Max(e => e.c.material == null ? 0.6f : e.c.material.dynamicFriction), dt);
+            }
 
-            var boxes = colliders.Select(c => (c, body: c.attachedRigidbody, box: c.Bounds())).OrderBy(e => e.box.min.z).ToList();
+            var boxes = attached.Select(e => (e.c, e.body, box: e.c.Bounds())).OrderBy(e => e.box.min.z).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < boxes.Count; i++)
             {
