@@ -107,33 +107,28 @@ public static class World
             }
             p.cars.Add(car);
 
-            GameObject parked = Go("Parked" + i, prefabs, default, typeof(MeshFilter), typeof(Rigidbody), typeof(BoxCollider));
+            GameObject parked = Go("Parked" + i, prefabs, default, typeof(MeshFilter), typeof(Rigidbody));
             parked.tag = PreManager.OTHER_CAR;
-            var box = parked.GetComponent<BoxCollider>();
-            box.size = new Vector3(r * 2, r * 2, len);
-            box.center = new Vector3(0, r, 0);
+            Box(parked, new Vector3(r * 2, r * 2, len));
             parked.AddComponent<ParkingVehicleModel>().rb = parked.GetComponent<Rigidbody>();
             p.parked.Add(parked);
         }
 
-        p.police = Go("PoliceCar", prefabs, default, typeof(Rigidbody), typeof(BoxCollider));
+        p.police = Go("PoliceCar", prefabs, default, typeof(Rigidbody));
         p.police.transform.localRotation = Quaternion.Euler(0, 180, 0);
         p.police.GetComponent<Rigidbody>().mass = 0.8f;
-        p.police.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 1);
-        p.police.GetComponent<BoxCollider>().center = new Vector3(0, 0.25f, 0);
+        Box(p.police, new Vector3(0.5f, 0.5f, 1));
         p.police.AddComponent<MyPoliceCar>().rb = p.police.GetComponent<Rigidbody>();
 
-        p.twoGrid = Go("Bus", prefabs, default, typeof(MeshFilter), typeof(Rigidbody), typeof(BoxCollider));
+        p.twoGrid = Go("Bus", prefabs, default, typeof(MeshFilter), typeof(Rigidbody));
         p.twoGrid.tag = PreManager.OTHER_CAR;
-        p.twoGrid.GetComponent<BoxCollider>().size = new Vector3(0.55f, 0.6f, 0.85f);
-        p.twoGrid.GetComponent<BoxCollider>().center = new Vector3(0, 0.3f, 0);
+        Box(p.twoGrid, new Vector3(0.55f, 0.6f, 0.85f));
         p.twoGrid.AddComponent<ParkingVehicleModel>();
         for (int i = 0; i < 2; i++)
         {
-            GameObject end = Go(i == 0 ? "Planter" : "Hydrant", prefabs, default, typeof(BoxCollider));
+            GameObject end = Go(i == 0 ? "Planter" : "Hydrant", prefabs);
             end.tag = PreManager.ROAD_SIDE_END;
-            end.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.4f, 0.4f);
-            end.GetComponent<BoxCollider>().center = new Vector3(0, 0.2f, 0);
+            Box(end, new Vector3(0.5f, 0.4f, 0.4f));
             p.sideEnds.Add(end);
         }
         string[] cities = { "London", "Tokyo", "Cairo", "NewYork", "HongKong" };
@@ -147,12 +142,10 @@ public static class World
         po.boundParkCube = Go("BoundParkCube", p.parkingObj.transform, default, typeof(ParkingBound));
         po.parkingTwoFab = p.twoGrid;
 
-        p.arrowSign = Go("ArrowSign", prefabs, default, typeof(BoxCollider));
+        p.arrowSign = Go("ArrowSign", prefabs);
         p.arrowSign.tag = PreManager.ARROW_SIGN;
         // The sign's trigger reaches a grid back from the bay's centre, where the tip stops the car.
-        p.arrowSign.GetComponent<BoxCollider>().isTrigger = true;
-        p.arrowSign.GetComponent<BoxCollider>().size = new Vector3(1, 1, 2);
-        p.arrowSign.GetComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+        Box(p.arrowSign, new Vector3(1, 1, 2)).isTrigger = true;
 
         p.drivePs = Go("DriveSmoke", prefabs, default, typeof(ParticleSystem), typeof(AutoDestroyPs), typeof(CFX_Demo_RandomDir));
         p.drivePs.GetComponent<ParticleSystem>().duration = 0.3f;
@@ -448,13 +441,19 @@ public static class World
 
     static BoundBox Cube(string name, Transform parent, Vector3 pos, Vector3 size, string tag)
     {
-        GameObject cube = Go(name, parent, pos, typeof(BoxCollider));
+        GameObject cube = Go(name, parent, pos);
         cube.tag = tag;
-        var box = cube.GetComponent<BoxCollider>();
-        box.isTrigger = true;
+        Box(cube, size).isTrigger = true;
+        return cube.AddComponent<BoundBox>();
+    }
+
+    // A box collider standing on the object's ground.
+    static BoxCollider Box(GameObject g, Vector3 size)
+    {
+        var box = g.AddComponent<BoxCollider>();
         box.size = size;
         box.center = new Vector3(0, size.y / 2, 0);
-        return cube.AddComponent<BoundBox>();
+        return box;
     }
 
     static ParticleSystem Effect(string name, Transform parent, string child, Type childScript)
@@ -478,9 +477,8 @@ public static class World
         rs.grounds.parkingGrounds = new List<ParkingGround>();
         foreach (int side in new[] { -1, 1 })
         {
-            GameObject ground = Go(side < 0 ? "LeftGround" : "RightGround", rs.groundsObj.transform, new Vector3(side * (GROUND_EDGE + 1), 0, 14.638f), typeof(BoxCollider));
-            ground.GetComponent<BoxCollider>().size = new Vector3(2, 0.5f, 29.276f);
-            ground.GetComponent<BoxCollider>().center = new Vector3(0, 0.25f, 0);
+            GameObject ground = Go(side < 0 ? "LeftGround" : "RightGround", rs.groundsObj.transform, new Vector3(side * (GROUND_EDGE + 1), 0, 14.638f));
+            Box(ground, new Vector3(2, 0.5f, 29.276f));
             ground.AddComponent<ParkingGround>();
         }
         GameObject sides = Go("ParkingSides", seg.transform);
