@@ -130,6 +130,7 @@ public class GameScene : MonoBehaviour
     }
     public void continueGame()
     {
+        gameUiCanvas.show();
         GameManager.instance.gameBoard.continueGame();
     }
     public void setLeftCarNum(int leftNum)

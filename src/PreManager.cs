@@ -221,7 +221,7 @@ public class PreManager : MonoBehaviour
     }
     public static int getArrowSignTipNum()
     {
-        // 0 means the tutorial layout is still shown on the first segment.
+        // Below 2 the tutorial layout is still shown on the first segment.
         return PlayerPrefs.GetInt("arrowtip", 0);
     }
 

@@ -20,9 +20,9 @@ public class RoadSeg : MonoBehaviour
         // Buildings are created before the parking sides.
         grounds.createBuildings();
 
-        // The tutorial layout with arrow signs is built only on segment 0, and only while the
-        // arrow-tip count is still 0.
-        if(PreManager.getArrowSignTipNum() == 0 && roadSegIndex == 0)
+        // The tutorial layout with arrow signs is built only on segment 0, and only while fewer
+        // than two arrow tips have been shown.
+        if(PreManager.getArrowSignTipNum() < 2 && roadSegIndex == 0)
         {
             parkingSides.createHelpTipSideObjs(roadLength);
         }

@@ -13,14 +13,14 @@ public static class Play
         Host.Launch(null);
     }
 
-    // A launch where the privacy panel, the start tip and the arrow tutorial are done with.
-    public static void Returning(int seed = 1)
+    // A launch where the privacy panel, the start tip and the given number of arrow tips are done with.
+    public static void Returning(int seed = 1, int arrowTips = 2)
     {
         Random.InitState(seed);
         Engine.Reset();
         PlayerPrefs.SetInt("gdpr", 1);
         PlayerPrefs.SetInt("showtipfirst", 0);
-        PlayerPrefs.SetInt("arrowtip", 2);
+        PlayerPrefs.SetInt("arrowtip", arrowTips);
         World.Launch();
         Type("wait 0.5");
     }

@@ -42,6 +42,19 @@ public class PlayTests
     }
 
     [Fact]
+    public void LaunchAfterOneArrowTipShowsTheSecondAndPlayGoesOn()
+    {
+        Play.Returning(1, 1);
+        Play.Type("click HomeCanvas.onTap", "wait 2.5");
+        Assert.Contains("ParkingTipCanvas(Clone)/Text: Hold to park", Host.Show());
+        Play.Type("click ParkingTipCanvas.onMouseDown", "wait 1", "click ParkingTipCanvas.onMouseUp", "wait 4");
+        Assert.Equal(2, PreManager.getArrowSignTipNum());
+        Play.Park(1.5f, 1f);
+        Play.Type("wait 1.5");
+        Assert.Equal(GameManager.GameState.RUNNING, GameManager.instance.gameState);
+    }
+
+    [Fact]
     public void TapToPlayDrivesTheCarAndRecyclesTheRoad()
     {
         Play.Returning();
@@ -130,6 +143,7 @@ public class PlayTests
         Assert.NotSame(failed, Play.Car);
         Assert.Equal(GameManager.GameState.RUNNING, GameManager.instance.gameState);
         Assert.Equal(80, Scene.getMakeMoneyNum());
+        Assert.Contains("GameUiCanvas/Money: $80", Host.Show());
         GameScene before = Scene;
         Play.Park(2.5f, 0.9f);
         Play.Type("wait 3", "wait 2.8", "click HomeCanvas.noThanks", "wait 0.1");
