@@ -1,6 +1,7 @@
 // The start: launches the game as the phone would, then takes typed commands, one a line:
 // wait S, down, up, click Type[.method] [arg], show. The end of input saves PlayerPrefs and ends.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -43,8 +44,50 @@ public static class Host
         return "unknown command: " + line + "\n";
     }
 
+    // The README's buttons: for each click, the objects a player touches for it, by the end of their
+    // paths; "" is the object that carries the script (an event trigger, or a card's own button).
+    static readonly Dictionary<string, string[]> buttons = new Dictionary<string, string[]>
+    {
+        ["GRPD.closeGPDRPanel"] = new[] { "Accept" },
+        ["StartTipCanvas.hide"] = new[] { "GetIt" },
+        ["HomeCanvas.onTap"] = new[] { "TapToPlay" },
+        ["HomeCanvas.onShopClick"] = new[] { "ShopButton" },
+        ["GameScene.showGaragePanel"] = new[] { "GarageButton" },
+        ["HomeCanvas.showSetting"] = new[] { "SettingButton" },
+        ["GameScene.showWatchWinACarAd"] = new[] { "WatchAdWinACarSide", "WatchAdWinACarButton" },
+        ["GameScene.showWinACarPanel"] = new[] { "WinACarButton" },
+        ["HomeCanvas.watchContinueAd"] = new[] { "ContinueButton" },
+        ["HomeCanvas.noThanks"] = new[] { "NoThanks" },
+        ["HomeCanvas.tryAgainClick"] = new[] { "TryAgainButton" },
+        ["IAPManager.myBuyNoAds"] = new[] { "NoAdsButton" },
+        ["ParkingTipCanvas.onMouseDown"] = new[] { "" },
+        ["ParkingTipCanvas.onMouseUp"] = new[] { "" },
+        ["WinACarCanvas.selectWinCar"] = new[] { "StopButton" },
+        ["WinACarCanvas.claim"] = new[] { "GetItButton" },
+        ["WinACarCanvas.showWatchAdWinACar"] = new[] { "WatchAdButton" },
+        ["WinNCarsCanvas.onDown"] = new[] { "WinNCarsCanvas(Clone)/Tap" },
+        ["WinNCarsCanvas.getIt"] = new[] { "GetButton" },
+        ["MyCarCard.onClick"] = new[] { "" },
+        ["GarageCanvas.onSelectedCarCardShowPanelClick"] = new[] { "SelectedCarShowPanel" },
+        ["GarageCanvas.back"] = new[] { "GarageCanvas(Clone)/BackButton" },
+        ["RemoveMask.removeHoleMask"] = new[] { "" },
+        ["ShopCanvas.getPrizeCard"] = new[] { "ClaimButton" },
+        ["ShopCanvas.buyBestOffer"] = new[] { "BestOffer" },
+        ["ShopCanvas.buyBoudle3"] = new[] { "Bundle" },
+        ["ShopCanvas.buyNoAds"] = new[] { "ShopCanvas(Clone)/NoAds" },
+        ["ShopCanvas.back"] = new[] { "ShopCanvas(Clone)/BackButton" },
+        ["Setting.onShakeClick"] = new[] { "ShakeLeft" },
+        ["Setting.onSoundClick"] = new[] { "SoundLeft" },
+        ["Setting.policy"] = new[] { "Policy" },
+        ["Setting.noAds"] = new[] { "SettingCanvas(Clone)/NoAds" },
+        ["Setting.hide"] = new[] { "Close" },
+        ["HomeCanvas.addLevelIndex"] = new[] { "NextLevel" },
+        ["GameScene.backToGame"] = new[] { "BackToGame" },
+        ["GameScene.repeatGame"] = new[] { "Repeat" },
+    };
+
     // What a button or event trigger calls: Type.method on the first active object with that
-    // script, or Type[i].method on the i-th of them.
+    // script, or Type[i].method on the i-th of them, only while a player could touch it.
     static string Click(string target, string[] args)
     {
         int dot = target.LastIndexOf('.'), index = 0;
@@ -55,9 +98,11 @@ public static class Host
             index = int.Parse(typeName.Substring(open + 1, typeName.Length - open - 2));
             typeName = typeName.Substring(0, open);
         }
+        string call = typeName + target.Substring(dot);
+        if (!buttons.TryGetValue(call, out string[] touched)) return "no button calls " + call + "\n";
         Type type = typeof(GameManager).Assembly.GetType(typeName);
-        UnityEngine.Object[] found = type == null ? new UnityEngine.Object[0] : UnityEngine.Object.FindObjectsOfType(type);
-        if (index >= found.Length) return "nothing active with " + typeName + "\n";
+        UnityEngine.Object[] found = UnityEngine.Object.FindObjectsOfType(type);
+        if (index >= found.Length || !touched.Any(name => OnScreen(name, ((Component)found[index]).transform))) return "not on screen: " + call + "\n";
         MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == args.Length);
         if (method == null) return "no method " + target + "\n";
         object[] values = method.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
@@ -71,6 +116,12 @@ public static class Host
         }
         return "";
     }
+
+    // Whether the named object (or, for "", the script's own) is active, can be pressed and is not
+    // scaled to nothing.
+    static bool OnScreen(string name, Transform own) =>
+        (name == "" ? new[] { own } : UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => ("/" + Path(t)).EndsWith("/" + name))).Any(t =>
+            t.gameObject.activeInHierarchy && t.GetComponent<Button>()?.interactable != false && t.lossyScale.x != 0);
 
     static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 

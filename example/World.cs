@@ -422,6 +422,11 @@ public static class World
         ui.makeMoneyText = Tmp("Money", hud.transform, "$0", -300, 850);
         ui.carNumText = Tmp("CarNum", hud.transform, "", 300, 850);
         scene.gameUiCanvas = ui;
+        // The game's test buttons, in a panel of their own that is always on screen.
+        GameObject test = Canvas("TestPanel", w);
+        Btn("NextLevel", test.transform, "next level", -300, -900);
+        Btn("BackToGame", test.transform, "back to game", 0, -900);
+        Btn("Repeat", test.transform, "repeat", 300, -900);
 
         board.myRoadSegs = Road(w);
         world.SetActive(true);

@@ -106,6 +106,22 @@ public class MenuTests
     }
 
     [Fact]
+    public void ClickPressesOnlyAButtonOnScreen()
+    {
+        Play.Returning();
+        MyCarRole car = Play.Car;
+        Assert.Equal("not on screen: HomeCanvas.watchContinueAd\n", Host.Execute("click HomeCanvas.watchContinueAd"));
+        Play.Type("click HomeCanvas.onShopClick", "wait 0.1");
+        Assert.Equal("not on screen: ShopCanvas.getPrizeCard\n", Host.Execute("click ShopCanvas.getPrizeCard 3"));
+        Assert.Equal("no button calls ShopCanvas.buyBoudle3CallBack\n", Host.Execute("click ShopCanvas.buyBoudle3CallBack"));
+        Assert.Equal("no button calls GameScene.showAndCreateCard\n", Host.Execute("click GameScene.showAndCreateCard 75"));
+        Play.Type("wait 1");
+        Assert.Empty(All<WinNCarsCanvas>());
+        Assert.Single(Enumerable.Range(0, 24), PreManager.isCarUnlock);
+        Assert.Same(car, Play.Car);
+    }
+
+    [Fact]
     public void PaidPackDealsSeventyFiveCardsAndAnUnpaidOneNothing()
     {
         Play.Returning();
@@ -162,8 +178,9 @@ public class MenuTests
         Play.Type("click GameScene.showGaragePanel", "wait 1", "click GarageCanvas.back", "wait 1");
         Assert.Equal(1, Displayed("GameEnd"));
         Assert.Empty(All<WinACarCanvas>());
-        Paying("click IAPManager.myBuyNoAds", "wait 0.5");
-        Play.Type("wait 25", "click GameScene.repeatGame", "wait 1");
+        Play.Type("click HomeCanvas.showSetting", "wait 0.5");
+        Paying("click Setting.noAds", "wait 0.5");
+        Play.Type("click Setting.hide", "wait 25", "click GameScene.repeatGame", "wait 1");
         Assert.Equal(1, Displayed("GameEnd"));
         Assert.Equal(1, Displayed("Banner"));
         Play.Type("click GameScene.showWatchWinACarAd", "wait 0.5");
