@@ -71,8 +71,8 @@ public class WinNCarsCanvas : MonoBehaviour
 
     /// <summary>
     /// Two type-1 cars take 3 cards each (integer Range(3, 4) yields 3), leaving 19. Four type-0
-    /// cars follow: the first three draw Range(1, left), which is below what remains, and the last
-    /// takes the rest so the pack totals 25.
+    /// cars follow: the first three draw at least 1 and leave a card for each car still to come,
+    /// and the last takes the rest so the pack totals 25.
     /// </summary>
     void createCard25()
     {
@@ -102,7 +102,7 @@ public class WinNCarsCanvas : MonoBehaviour
             }
             else
             {
-                cardNums.Add(Random.Range(1, getLeftCardsNum(25)));
+                cardNums.Add(Random.Range(1, getLeftCardsNum(25) - (4 - i)));
             }
 
         }
