@@ -141,7 +141,7 @@ public class SelectedCarCard : MonoBehaviour
 
 
     /// <summary>
-    /// Counts the bonus up in steps of earnNumAdd/6 every 0.15s after 0.3s.
+    /// Counts the bonus up in steps of earnNumAdd/6 (at least 1) every 0.15s after 0.3s.
     /// </summary>
     public void updateEarnAddText ()
     {
@@ -153,9 +153,8 @@ public class SelectedCarCard : MonoBehaviour
     }
     public void showEarnAddEffect()
     {
-        // With earnNumAdd 60 the steps run 10,20,...,60 and then stop. Below 6 the step truncates
-        // to 0, and the loop repeats until cancelled elsewhere.
-        tmpAddNum+=(int)(earnNumAdd/6f);
+        // With earnNumAdd 60 the steps run 10,20,...,60 and then stop. Below 6 the step is 1.
+        tmpAddNum+=Mathf.Max(1, (int)(earnNumAdd/6f));
         if (earnNumAdd - tmpAddNum < 1)
         {
             CancelInvoke();

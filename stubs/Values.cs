@@ -136,6 +136,7 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0, 1);
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Random
