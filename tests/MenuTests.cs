@@ -50,6 +50,12 @@ public class MenuTests
         Assert.Equal(won.preEarnMoneyNum + prize, PreManager.getCarEarn(won.id));
         Play.Type("wait 1.5");
         Assert.Contains("SelectedCarCard(Clone)/EarnAdd: +" + prize, Host.Show());
+        // A bonus under 6 counts up by ones to its total.
+        SelectedCarCard card = All<SelectedCarCard>().Single();
+        card.earnNumAdd = 3;
+        card.updateEarnAddText();
+        Play.Type("wait 1");
+        Assert.Contains("SelectedCarCard(Clone)/EarnAdd: +3", Host.Show());
         Play.Type("click WinACarCanvas.claim", "wait 1");
         Assert.Single(All<GarageCanvas>());
         Assert.Empty(All<WinACarCanvas>());
@@ -140,6 +146,19 @@ public class MenuTests
         Assert.Equal(new[] { 2, 1, 1, 0, 0, 0 }, cards.Select(c => Para(c.carId).type));
         Assert.Equal(6, cards.Select(c => c.carId).Distinct().Count());
         Assert.All(cards, c => Assert.True(PreManager.isCarUnlock(c.carId)));
+    }
+
+    [Fact]
+    public void PaidPackOfTwentyFiveGivesEachOfItsSixCarsACard()
+    {
+        // With this seed the first type-0 car could draw 17 of the 19 left, and the last none.
+        Play.Returning(8);
+        Play.Type("click HomeCanvas.onShopClick", "wait 0.1");
+        Paying("click ShopCanvas.buyBestOffer", "wait 0.5");
+        int[] nums = All<SelectedCarCard>().Select(c => c.num).ToArray();
+        Assert.Equal(6, nums.Length);
+        Assert.Equal(25, nums.Sum());
+        Assert.All(nums, n => Assert.True(n >= 1));
     }
 
     [Fact]
