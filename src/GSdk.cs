@@ -25,6 +25,7 @@ public class GSdk : MonoBehaviour
         else if (instance != this)
         {
             Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(gameObject);
         Init();

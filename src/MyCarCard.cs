@@ -144,8 +144,9 @@ public class MyCarCard : MonoBehaviour
     {
         effectImgObj = Instantiate(effectImgFab,cardContent.transform);
         effectImgObj.transform.localPosition = Vector3.zero;
+        GameObject effect = effectImgObj;
         effectImgObj.transform.DOLocalMove(effectImgObj.transform.localPosition,time).onComplete = () => {
-            Destroy(effectImgObj);
+            Destroy(effect);
         };
     }
 }

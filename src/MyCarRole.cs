@@ -320,7 +320,7 @@ public class MyCarRole : MonoBehaviour
     }
     public float getAllSpeed()
     {
-        return rigidBody.velocity.x + rigidBody.velocity.y + rigidBody.velocity.z;
+        return rigidBody.velocity.magnitude;
     }
     public void addParingTime()
     {

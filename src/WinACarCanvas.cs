@@ -132,7 +132,7 @@ public class WinACarCanvas : MonoBehaviour
         if (n == 0)
         {
             //top
-            int target = Random.Range(0, carTopObjs.Count - 1);
+            int target = Random.Range(0, carTopObjs.Count);
             selectCarObj = carTopObjs[target];
             // Taking the car out of the list stops Update from scrolling it while the tweens fly
             // it out. The id list is not shortened, so target still indexes it.
@@ -142,7 +142,7 @@ public class WinACarCanvas : MonoBehaviour
         else
         {
             //bottom
-            int target = Random.Range(0, carBottomObjs.Count - 1);
+            int target = Random.Range(0, carBottomObjs.Count);
             selectCarObj = carBottomObjs[target];
             carBottomObjs.RemoveAt(target);
             newCarId = bottomCarIndexs[target];
