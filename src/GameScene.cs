@@ -102,7 +102,7 @@ public class GameScene : MonoBehaviour
     {
         SceneManager.LoadScene("GameScene");
     }
-    private void SceneLoaded(Scene scene, LoadSceneMode model)
+    private void SceneLoaded(Scene scene, LoadSceneMode mode)
     {
         RenderSettings.ambientLight = Color.white;
     }

@@ -180,23 +180,23 @@ public class MyCarRole : MonoBehaviour
     private float forceX;
     public void addParkingForce()
     {
-        addParingTime();
+        addParkingTime();
         // Spin about the vertical axis is capped at 3.15 rad/s, with the sign set by the side.
-        float maxAngluar = 3.15f;
+        float maxAngular = 3.15f;
         if (isLeft)
         {
-            if (Mathf.Abs(rigidBody.angularVelocity.y) > maxAngluar)
+            if (Mathf.Abs(rigidBody.angularVelocity.y) > maxAngular)
             {
-                rigidBody.angularVelocity = new Vector3(rigidBody.angularVelocity.x, -maxAngluar, rigidBody.angularVelocity.z);
+                rigidBody.angularVelocity = new Vector3(rigidBody.angularVelocity.x, -maxAngular, rigidBody.angularVelocity.z);
             }
             rigidBody.AddTorque(new Vector3(0, -PreManager.angularVelocity, 0));
             rigidBody.AddForce(new Vector3(-forceX, 0, 0));
         }
         else
         {
-            if (Mathf.Abs(rigidBody.angularVelocity.y) > maxAngluar)
+            if (Mathf.Abs(rigidBody.angularVelocity.y) > maxAngular)
             {
-                rigidBody.angularVelocity = new Vector3(rigidBody.angularVelocity.x, maxAngluar, rigidBody.angularVelocity.z);
+                rigidBody.angularVelocity = new Vector3(rigidBody.angularVelocity.x, maxAngular, rigidBody.angularVelocity.z);
             }
             rigidBody.AddTorque(new Vector3(0, PreManager.angularVelocity, 0));
             rigidBody.AddForce(new Vector3(forceX, 0, 0));
@@ -322,7 +322,7 @@ public class MyCarRole : MonoBehaviour
     {
         return rigidBody.velocity.magnitude;
     }
-    public void addParingTime()
+    public void addParkingTime()
     {
         // Uses the fixed step because it is called from FixedUpdate.
         timeParking += Time.fixedDeltaTime;

@@ -61,9 +61,9 @@ public class ParkingSides : MonoBehaviour
         int rad = Random.Range(0, 2);
         if (index >= rad)
         {
-            int negative = Random.Range(0, 10);
+            int sideRad = Random.Range(0, 10);
             // Values 5..9 put that first empty bay on the left, 0..4 on the right.
-            if (negative >= 5)
+            if (sideRad >= 5)
             {
                 
                 leftSide.createParkingObj(true, roadLength);

@@ -111,8 +111,8 @@ public class PreManager : MonoBehaviour
         // Stored earnings plus unlock count times the rarity prize. Example: a rare car, type 1,
         // unlocked twice with 10 stored gives 10 + 2 × 9 = 28. It requires
         // GameManager.instance.carParas to have an entry at carId.
-        int student = getCarUnlockNum(carId) * getSameCardPrizeByType(GameManager.instance.carParas[carId].type);
-        return PlayerPrefs.GetInt("carearn_" + carId) + student;
+        int unlockPrize = getCarUnlockNum(carId) * getSameCardPrizeByType(GameManager.instance.carParas[carId].type);
+        return PlayerPrefs.GetInt("carearn_" + carId) + unlockPrize;
     }
 
     public static int getCarUnlockNum(int carId)
@@ -193,8 +193,8 @@ public class PreManager : MonoBehaviour
     {
         // The epoch is shifted into local time, so the result is seconds since the local-time
         // epoch, truncated to int.
-        DateTime UTCtime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        int timeSpan = (int)((time - UTCtime).TotalMilliseconds / 1000);
+        DateTime localEpoch = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
+        int timeSpan = (int)((time - localEpoch).TotalMilliseconds / 1000);
         return timeSpan;
     }
 
@@ -212,12 +212,12 @@ public class PreManager : MonoBehaviour
 
     public static bool isShopTipTrue()
     {
-        int curday = ConvertDateTimeToSecInt(DateTime.Now);
-        int timeInterval = curday - getTimeSec();
+        int curSec = ConvertDateTimeToSecInt(DateTime.Now);
+        int timeInterval = curSec - getTimeSec();
         // Divides by 3600, so the threshold is 6 whole hours since timesec. An unset timesec reads
         // 0, which makes this true.
-        int days = (int)Mathf.Floor((float)timeInterval / 3600);
-        return days >= 6;
+        int hours = (int)Mathf.Floor((float)timeInterval / 3600);
+        return hours >= 6;
     }
     public static int getArrowSignTipNum()
     {

@@ -178,7 +178,7 @@ public class WinACarCanvas : MonoBehaviour
             PreManager.setCarUnlockNum(newCarId, PreManager.getCarUnlockNum(newCarId) + 1);
             newAddCardInfo.isNew = false;
         }
-        // m reads the last entry, the one this spin added.
+        // showWinCarCard reads the last entry, the one this spin added.
         GameManager.instance.newAddCarInfos.Add(newAddCardInfo);
 
         GameObject obj = Instantiate(selectedCarCardFab, selectCarCardParent.transform);
@@ -193,10 +193,10 @@ public class WinACarCanvas : MonoBehaviour
         selectCarObj.transform.parent = goalCarParent.transform;
         selectCarObj.layer = 8;
         selectCarObj.transform.DOMove(goalCarObjFirst.transform.position, 0.6f);
-        // Timeline: a 0.6 s flight to the first goal, a 0.4 s pause, then m.
+        // Timeline: a 0.6 s flight to the first goal, a 0.4 s pause, then showWinCarCard.
         selectCarObj.transform.DORotate(new Vector3(0, 180, 0), 0.6f).onComplete = () =>
         {
-            Invoke("m", 0.4f);
+            Invoke("showWinCarCard", 0.4f);
         };
 
         // The stop button shrinks after 0.5 s. Then the get button grows in, and the ad button
@@ -241,7 +241,7 @@ public class WinACarCanvas : MonoBehaviour
         }
     }
 
-    void m()
+    void showWinCarCard()
     {
         isRolling = false;
         selectCarObj.transform.DOMove(goalCarObj.transform.position, 0.5f);
