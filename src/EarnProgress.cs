@@ -41,7 +41,7 @@ public class EarnProgress : MonoBehaviour
     public void setProgress(float v)
     {
         // Only the upper bound is clamped, to a full bar.
-        v = v > 1 ? (float)1 : v;
+        v = v > 1 ? 1 : v;
         progressImg.fillAmount = v;
     }
 

@@ -234,9 +234,8 @@ public class GameBoard : MonoBehaviour
         // Paused while swapping cars, so FixedUpdate does not move the camera or road.
         GameManager.instance.gameState = GameManager.GameState.PAUSED;
         GameObject instanceGameObject = Instantiate<GameObject>( GameManager.instance.getRandomCarFab(), transform.parent);
-        Vector3 tempPos = new Vector3(0, instanceGameObject.transform.localPosition.y, myCar.transform.localPosition.z);
         // The new car spawns 0.7 units behind the old one on the centre line.
-        instanceGameObject.transform.localPosition = new Vector3(tempPos.x, tempPos.y, tempPos.z - 0.7f);
+        instanceGameObject.transform.localPosition = new Vector3(0, instanceGameObject.transform.localPosition.y, myCar.transform.localPosition.z - 0.7f);
         myCar = instanceGameObject.GetComponent<MyCarRole>();
         myCar.startFire();
         myPss.showStartFire(myCar.transform.position);

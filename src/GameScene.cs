@@ -115,7 +115,7 @@ public class GameScene : MonoBehaviour
     {
         homeCanvas.show();
         // Below 60% of the goal the level restarts; otherwise a continue is offered.
-        gameProgress = ((float)makeMoneyNum) / ((float)GameManager.instance.getNeedEarnMoney(PreManager.getLevelIndex()));
+        gameProgress = (float)makeMoneyNum / GameManager.instance.getNeedEarnMoney(PreManager.getLevelIndex());
         if (gameProgress < 0.6f)
         {
             SceneManager.LoadScene("GameScene");

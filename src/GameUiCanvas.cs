@@ -29,7 +29,7 @@ public class GameUiCanvas : MonoBehaviour
     public void setProgress(float v)
     {
         // Values above 1 are capped at a full bar; smaller values pass through.
-        v = v > 1 ? (float)1 : v;
+        v = v > 1 ? 1 : v;
         progressImg.fillAmount = v;
     }
 

@@ -17,7 +17,6 @@ public class MyGround : MonoBehaviour
     /// </summary>
     public void updatePos(Vector3 carPos)
     {
-        Vector3 tempV3 = carPos - offsetV3;
-        transform.localPosition = new Vector3(0,transform.localPosition.y, tempV3.z);
+        transform.localPosition = new Vector3(0,transform.localPosition.y, carPos.z - offsetV3.z);
     }
 }

@@ -7,7 +7,7 @@ public class PreManager : MonoBehaviour
     /// Both lengths start equal. GRID_LENGTH is a mutable static and drives all slot spacing.
     /// </summary>
     public static float BASE_GRID_LENGTH = 1.3519999f;
-    public static float GRID_LENGTH = 1.3519999f;
+    public static float GRID_LENGTH = BASE_GRID_LENGTH;
     public static float angularVelocity = 2.5f;
 
     public static float medium_force_1 = 3.8f;
@@ -84,8 +84,7 @@ public class PreManager : MonoBehaviour
 
     public static void setCarUnlock(int carId,bool unLock)
     {
-        int i = unLock ? 1 : 0;
-        PlayerPrefs.SetInt("carunlock_" + carId, i);
+        PlayerPrefs.SetInt("carunlock_" + carId, unLock ? 1 : 0);
     }
 
     public static bool isCarInGarage(int carId)
@@ -97,8 +96,7 @@ public class PreManager : MonoBehaviour
 
     public static void setCarInGarage(int carId, bool b)
     {
-        int i = b ? 0 : 1;
-        PlayerPrefs.SetInt("caringarage_" + carId, i);
+        PlayerPrefs.SetInt("caringarage_" + carId, b ? 0 : 1);
     }
 
     public static void setCarEarn(int carId, int earnNum)
@@ -135,8 +133,7 @@ public class PreManager : MonoBehaviour
 
     public static void setShake(bool b)
     {
-        int i = b ? 1 : 0;
-        PlayerPrefs.SetInt("shake", i);
+        PlayerPrefs.SetInt("shake", b ? 1 : 0);
     }
 
     public static bool isSoundOn()
@@ -146,8 +143,7 @@ public class PreManager : MonoBehaviour
 
     public static void setSound(bool b)
     {
-        int i = b ? 1 : 0;
-        PlayerPrefs.SetInt("sound", i);
+        PlayerPrefs.SetInt("sound", b ? 1 : 0);
     }
 
     public static int getSameCardPrizeByType(int type)
@@ -194,8 +190,7 @@ public class PreManager : MonoBehaviour
         // The epoch is shifted into local time, so the result is seconds since the local-time
         // epoch, truncated to int.
         DateTime localEpoch = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        int timeSpan = (int)((time - localEpoch).TotalMilliseconds / 1000);
-        return timeSpan;
+        return (int)((time - localEpoch).TotalMilliseconds / 1000);
     }
 
     public static bool isNoAd()
@@ -206,8 +201,7 @@ public class PreManager : MonoBehaviour
 
     public static void setNoAd(bool b)
     {
-        int i = b ? 1 : -1;
-        PlayerPrefs.SetInt("noad", i);
+        PlayerPrefs.SetInt("noad", b ? 1 : -1);
     }
 
     public static bool isShopTipTrue()

@@ -39,8 +39,7 @@ public class ShopCanvas : MonoBehaviour
 
     void checkTime() {
 
-        DateTime now = DateTime.Now;
-        int dateTimeSec = PreManager.ConvertDateTimeToSecInt(now);
+        int dateTimeSec = PreManager.ConvertDateTimeToSecInt(DateTime.Now);
         // Elapsed seconds since the last claim. With 7,500 seconds this gives 2h 5m 0s, so the
         // countdown starts at 3:54:59.
         int diffSec = dateTimeSec - PreManager.getTimeSec();
@@ -209,9 +208,7 @@ public class ShopCanvas : MonoBehaviour
 
     void saveCurrentTime ()
     {
-        DateTime now = DateTime.Now;
-        int dateTimeSec = PreManager.ConvertDateTimeToSecInt(now);
-        PreManager.setTimeSec(dateTimeSec);
+        PreManager.setTimeSec(PreManager.ConvertDateTimeToSecInt(DateTime.Now));
     }
 
     public void back ()

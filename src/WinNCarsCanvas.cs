@@ -294,7 +294,7 @@ public class WinNCarsCanvas : MonoBehaviour
             myCarCard.setCarInfo(selectedCarCards[i].carId);
             myCarCard.setNum(selectedCarCards[i].num);
             // Three per row, 250 wide and 350 tall. Example: i = 4 gives line 1, x = 0, y = 50.
-            int line = (int)Mathf.Floor(i / 3);
+            int line = i / 3;
             float x = (i - line * 3 - 1) * cardX;
             float y = -line * cardY + 400;
             obj.transform.localPosition = new Vector3(x, y, 0);
